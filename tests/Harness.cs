@@ -71,7 +71,7 @@ namespace RgrTest.Tests {
 			timer.Interval = 100;
 			timer.Tick += delegate {
 				foreach (System.Windows.Forms.Form open in Application.OpenForms)
-					if (open is T && open.Visible) {
+					if (open is T && open != Form && open.Visible) {
 						timer.Stop();
 						answer((T)open);
 						return;
