@@ -59,6 +59,12 @@ namespace RgrTest.Tests {
 				control.Text = (string)value;
 		}
 
+		/// <summary>Lets the form run for a while, as it does between a user's clicks</summary>
+		public static void Wait(int milliseconds) {
+			for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end; System.Threading.Thread.Sleep(20))
+				Application.DoEvents();
+		}
+
 		/// <summary>Lists the sensors and picks the one at the list's index i</summary>
 		public void Pick(int i) {
 			Click("btnLB_SensorList");
