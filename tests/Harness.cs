@@ -24,7 +24,12 @@ namespace RgrTest.Tests {
 		}
 
 		public T Get<T>(string field) {
-			return (T)typeof(RgrTest_Tabbed).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+			return Field<T>(Form, field);
+		}
+
+		/// <summary>A control of a form, found by its field</summary>
+		public static T Field<T>(object form, string field) {
+			return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 		}
 
 		public string Text(string field) {
