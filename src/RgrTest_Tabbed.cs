@@ -1343,18 +1343,18 @@ namespace BelriLia {
 			this.udSetRecorderOutSetup_One.DecimalPlaces = 2;
 			this.udSetRecorderOutSetup_One.Minimum = new decimal(-100);
 			this.udSetRecorderOutSetup_One.Maximum = new decimal(50);
-			this.btnSetRecorderOutSetup.Location = new System.Drawing.Point(328, 40);
+			this.btnSetRecorderOutSetup.Location = new System.Drawing.Point(216, 40);
 			this.btnSetRecorderOutSetup.Size = new System.Drawing.Size(150, 23);
 			this.btnSetRecorderOutSetup.Text = "Set Recorder Out";
 			this.btnSetRecorderOutSetup.Click += new System.EventHandler(this.btnSetRecorderOutSetup_Click);
-			this.lblSetRecorderOutSetup.Location = new System.Drawing.Point(482, 44);
+			this.lblSetRecorderOutSetup.Location = new System.Drawing.Point(370, 44);
 			this.lblSetRecorderOutSetup.Size = new System.Drawing.Size(90, 20);
-			this.btnGetRecorderOutSetup.Location = new System.Drawing.Point(576, 40);
+			this.btnGetRecorderOutSetup.Location = new System.Drawing.Point(464, 40);
 			this.btnGetRecorderOutSetup.Size = new System.Drawing.Size(150, 23);
 			this.btnGetRecorderOutSetup.Text = "Get Recorder Out";
 			this.btnGetRecorderOutSetup.Click += new System.EventHandler(this.btnGetRecorderOutSetup_Click);
-			this.lblGetRecorderOutSetup.Location = new System.Drawing.Point(730, 44);
-			this.lblGetRecorderOutSetup.Size = new System.Drawing.Size(80, 20);
+			this.lblGetRecorderOutSetup.Location = new System.Drawing.Point(618, 44);
+			this.lblGetRecorderOutSetup.Size = new System.Drawing.Size(188, 20);
 			this.cboSetRecorderOutEnabled.Location = new System.Drawing.Point(8, 71);
 			this.cboSetRecorderOutEnabled.Size = new System.Drawing.Size(100, 21);
 			this.cboSetRecorderOutEnabled.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
@@ -1390,6 +1390,7 @@ namespace BelriLia {
 			this.grpCurrentDevice.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}
+
 
 
 
