@@ -128,18 +128,6 @@ int LB_SensorCnt(void) {
 	return count;
 }
 
-int LB_SensorList(SDByte *list, int n) {
-	load();
-	int filled = 0;
-	for (; filled < n && filled < count; ++filled) {
-		list[filled].index = (unsigned char)(filled + 1);
-		list[filled].address = (unsigned char)sensors[filled].addr;
-		memset(list[filled].sn, ' ', 6);
-		memcpy(list[filled].sn, sensors[filled].sn, strlen(sensors[filled].sn));
-	}
-	return filled;
-}
-
 static int get_model(Sensor *s, int *model) {
 	if (!s)
 		return NO_SENSOR;
@@ -242,6 +230,18 @@ static int get_sn(Sensor *s, char *sn) {
 	memcpy(sn, s->sn, strlen(s->sn));
 	return 1;
 }
+
+int LB_SensorList(SDByte *list, int n) {
+	load();
+	int filled = 0;
+	for (; filled < n && filled < count; ++filled) {
+		list[filled].index = (unsigned char)(filled + 1);
+		list[filled].address = (unsigned char)sensors[filled].addr;
+		get_sn(&sensors[filled], list[filled].sn);
+	}
+	return filled;
+}
+
 int LB_GetSerNo_Idx(int idx, char *sn) { return get_sn(by_idx(idx), sn); }
 int LB_GetSerNo_Addr(int addr, char *sn) { return get_sn(by_addr(addr), sn); }
 
