@@ -956,7 +956,7 @@ namespace BelriLia {
                         this.lblLB_MeasurePulse.Text = string.Format("Pulse={0:E} V,  Peak={1:E} V, CW={2:E} V, DC={3:F}%,", val_pulse, val_peak, val_cw, val_dc * 100.0);
                         break;
                     case LB_API2_Declarations.PWR_UNITS.W:
-                        this.lblLB_MeasurePulse.Text = string.Format("Pulse={0:E} W,  Peak={1:E} W, CW={2:E} WBm, DC={3:F}%,", val_pulse, val_peak, val_cw, val_dc * 100.0);
+                        this.lblLB_MeasurePulse.Text = string.Format("Pulse={0:E} W,  Peak={1:E} W, CW={2:E} W, DC={3:F}%,", val_pulse, val_peak, val_cw, val_dc * 100.0);
                         break;
 
                 }
