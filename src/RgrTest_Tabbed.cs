@@ -1019,7 +1019,7 @@ namespace BelriLia {
 			this.cbLB_MeasurePulse.Text = "Continuous";
 			this.cbLB_MeasurePulse.CheckedChanged += new System.EventHandler(this.cbLB_MeasurePulse_CheckedChanged);
 			this.lblLB_MeasurePulse.Location = new System.Drawing.Point(334, 224);
-			this.lblLB_MeasurePulse.Size = new System.Drawing.Size(480, 20);
+			this.lblLB_MeasurePulse.Size = new System.Drawing.Size(480, 40);
 			this.btnLB_SetLimitEnabled.Location = new System.Drawing.Point(8, 10);
 			this.btnLB_SetLimitEnabled.Size = new System.Drawing.Size(170, 23);
 			this.btnLB_SetLimitEnabled.Text = "Set Limit Style";
