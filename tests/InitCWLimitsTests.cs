@@ -31,13 +31,15 @@ namespace RgrTest.Tests {
 			}
 		}
 
-		[Fact]
-		public void FrequencyThatIsNoNumberFails() {
+		[Theory]
+		[InlineData("LB_SetFrequency")]
+		[InlineData("LB_SetAverages")]
+		public void FrequencyOrAveragesThatIsNoNumberFails(string setting) {
 			using (Harness h = new Harness()) {
 				h.Pick(0);
-				h.Set("txtLB_SetFrequency", "abc");
-				h.Click("btnLB_SetFrequency");
-				Assert.Equal("Failed", h.Text("lblLB_SetFrequency"));
+				h.Set("txt" + setting, "abc");
+				h.Click("btn" + setting);
+				Assert.Equal("Failed", h.Text("lbl" + setting));
 			}
 		}
 
@@ -54,6 +56,10 @@ namespace RgrTest.Tests {
 				Assert.Equal("Units = W", h.Text("lblLB_GetMeasurementPowerUnits"));
 				h.Click("btnLB_MeasureCW");
 				Assert.Equal("1.000000E-004 W", h.Text("lblLB_MeasureCW"));
+				// another sensor's reading comes in that sensor's units
+				h.Pick(0);
+				h.Click("btnLB_MeasureCW");
+				Assert.Equal("-10.00 dBm", h.Text("lblLB_MeasureCW"));
 			}
 		}
 

@@ -759,6 +759,7 @@ namespace BelriLia {
         private void udAddress_ValueChanged(object sender, System.EventArgs e)
         {
             currAddr = (Int32)udAddress.Value;
+            LB_API2_Declarations.LB_GetMeasurementPowerUnits(currAddr, ref CURR_UNITS);
         }
 
         private void btnLB_SetFrequency_Click(object sender, System.EventArgs e)
@@ -862,6 +863,7 @@ namespace BelriLia {
             catch (Exception)
             {
                 this.txtLB_SetAverages.Text = MSG_FAILED;
+                this.lblLB_SetAverages.Text = MSG_FAILED;
             }
 
         }
