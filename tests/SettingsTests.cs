@@ -34,10 +34,11 @@ namespace RgrTest.Tests {
 		}
 
 		[Fact]
-		public void SettingsOutsideTheirEnumOrAtAnAddressWithNoSensorFail() {
+		public void SettingsOutsideTheirRangeOrAtAnAddressWithNoSensorFail() {
 			using (Harness h = new Harness()) {
 				h.Pick(2);
-				foreach (string setting in new[] { "LB_SetAntiAliasing", "SetTTLTriggerInEnabled", "SetRecorderOutEnabled" }) {
+				// the up-down's 0 % is no duty cycle
+				foreach (string setting in new[] { "LB_SetAntiAliasing", "SetTTLTriggerInEnabled", "SetRecorderOutEnabled", "SetDutyCyclePerCent" }) {
 					h.Click("btn" + setting);
 					Assert.Equal("Failed", h.Text("lbl" + setting));
 				}
