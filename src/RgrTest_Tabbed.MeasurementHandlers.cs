@@ -57,8 +57,7 @@ namespace BelriLia
         {
             try
             {
-                LB_API2_Declarations.LIMIT_STYLE limitStyle = new LB_API2_Declarations.LIMIT_STYLE();
-                limitStyle = (LB_API2_Declarations.LIMIT_STYLE)cboLB_SetLimitEnabled_State.SelectedIndex;
+                LB_API2_Declarations.LIMIT_STYLE limitStyle = (LB_API2_Declarations.LIMIT_STYLE)cboLB_SetLimitEnabled_State.SelectedIndex;
 
                 int rslt = LB_API2_Declarations.LB_SetLimitEnabled(currAddr, limitStyle);
                 if (rslt > 0)
@@ -66,7 +65,7 @@ namespace BelriLia
                 else
                     lblLB_SetLimitEnabled_Rslt.Text = MSG_FAILED;
             }
-            catch (Exception dispErr)
+            catch (Exception)
             {
                 lblLB_SetLimitEnabled_Rslt.Text = MSG_FAILED;
             }
@@ -88,7 +87,7 @@ namespace BelriLia
                 else
                     lblLB_GetLimitEnabled_Rslt.Text = MSG_FAILED;
             }
-            catch (Exception dispErr)
+            catch (Exception)
             {
                 lblLB_GetLimitEnabled_Rslt.Text = MSG_FAILED;
             }
@@ -286,7 +285,7 @@ namespace BelriLia
             int rslt = LB_API2_Declarations.LB_GetPulseCriteria(address, ref threshold);
 
             if (rslt > 0)
-                lblLB_GetPulseCriteria.Text = String.Format("{0:F3} : ",  (double)threshold) + MSG_SUCCESS;
+                lblLB_GetPulseCriteria.Text = String.Format("{0:F3} : ",  threshold) + MSG_SUCCESS;
             else
                 lblLB_GetPulseCriteria.Text = MSG_FAILED;       
         }
@@ -344,7 +343,7 @@ namespace BelriLia
             int rslt = LB_API2_Declarations.LB_GetDutyCyclePerCent(address, ref dutycycle);
 
             if (rslt > 0)
-                lblGetDutyCyclePerCent.Text = String.Format("{0:F3}% :", (double)dutycycle) + MSG_SUCCESS;
+                lblGetDutyCyclePerCent.Text = String.Format("{0:F3}% :", dutycycle) + MSG_SUCCESS;
             else
                 lblGetDutyCyclePerCent.Text = MSG_FAILED;
         }

@@ -558,7 +558,7 @@ namespace BelriLia {
         private void btnLB_GetModelNumber_Idx_Click(object sender, System.EventArgs e)
         {
             int idx = currIdx ;
-            LB_API2_Declarations.MODEL_NUMBER retMN = LB_API2_Declarations.MODEL_NUMBER.MNUknwn; ;
+            LB_API2_Declarations.MODEL_NUMBER retMN = LB_API2_Declarations.MODEL_NUMBER.MNUknwn;
 
             int retVal = LB_API2_Declarations.LB_GetModelNumber_Idx(idx, ref retMN);
             if (retVal >= 1)
@@ -927,7 +927,7 @@ namespace BelriLia {
             int retVal = 0;
             LB_API2_Declarations.PASS_FAIL_RESULT pass_fail = LB_API2_Declarations.PASS_FAIL_RESULT.NO_DETERMINATION;
 
-            double val_pulse = 0, val_peak = 0, val_cw = 0, val_dc = 00;
+            double val_pulse = 0, val_peak = 0, val_cw = 0, val_dc = 0;
 
             if (ckPulsePF.Checked)
                 retVal = LB_API2_Declarations.LB_MeasurePulse_PF(addr, ref val_pulse, ref val_peak, ref val_cw, ref val_dc, ref pass_fail);
