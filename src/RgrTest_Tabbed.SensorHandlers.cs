@@ -93,7 +93,7 @@ namespace BelriLia {
                             int tempDay = 0, tempYear = 0, tempMonth = 0;
 
                             LB_API2_Declarations.MODEL_NUMBER retMNString = LB_API2_Declarations.MODEL_NUMBER.MNUknwn;
-                            LB_API2_Declarations.FEATURE_STATE  filterOptState = LB_API2_Declarations.FEATURE_STATE.ST_OFF;
+                            LB_API2_Declarations.FEATURE_STATE  optionState = LB_API2_Declarations.FEATURE_STATE.ST_OFF;
                             LB_API2_Declarations.CONN_TYPES connectorOptState = LB_API2_Declarations.CONN_TYPES.NOT_SET;
 
                             currAddr = sensDesc[lstLB_SensorList.SelectedIndex].DeviceAddress;
@@ -116,29 +116,29 @@ namespace BelriLia {
                             //Fetch features
                             lstOptions.Items.Clear();
 
-                            retVal = LB_API2_Declarations.LB_GetFilterOpt(currSN, ref filterOptState);
+                            retVal = LB_API2_Declarations.LB_GetFilterOpt(currSN, ref optionState);
                             if (retVal <= 0)
                             {
                                 MessageBox.Show("Error getting filter option");
                                 return;
                             }
-                            lstOptions.Items.Add("Flt Opt = " + filterOptState.ToString());
+                            lstOptions.Items.Add("Flt Opt = " + optionState.ToString());
 
-                            retVal = LB_API2_Declarations.LB_GetTriggerOpt(currSN, ref filterOptState);
+                            retVal = LB_API2_Declarations.LB_GetTriggerOpt(currSN, ref optionState);
                             if (retVal <= 0)
                             {
                                 MessageBox.Show("Error getting trigger option");
                                 return;
                             }
-                            lstOptions.Items.Add("Trg Opt = " + filterOptState.ToString());
+                            lstOptions.Items.Add("Trg Opt = " + optionState.ToString());
 
-                            retVal = LB_API2_Declarations.LB_GetRecorderOutOption(currSN, ref filterOptState);
+                            retVal = LB_API2_Declarations.LB_GetRecorderOutOption(currSN, ref optionState);
                             if (retVal <= 0)
                             {
                                 MessageBox.Show("Error getting recorder out option");
                                 return;
                             }
-                            lstOptions.Items.Add("Rec Out Opt = " + filterOptState.ToString());
+                            lstOptions.Items.Add("Rec Out Opt = " + optionState.ToString());
 
                             retVal = LB_API2_Declarations.LB_GetConnectorOption(currSN, ref connectorOptState);
                             if (retVal <= 0)
@@ -148,21 +148,21 @@ namespace BelriLia {
                             }
                             lstOptions.Items.Add("Conn type = " + connectorOptState.ToString());
 
-                            retVal = LB_API2_Declarations.LB_GetCalAndWtyOption(currSN, ref filterOptState);
+                            retVal = LB_API2_Declarations.LB_GetCalAndWtyOption(currSN, ref optionState);
                             if (retVal <= 0)
                             {
                                 MessageBox.Show("Error getting cal and warranty option");
                                 return;
                             }
-                            lstOptions.Items.Add("Cal & Wty Opt = " + filterOptState.ToString());
+                            lstOptions.Items.Add("Cal & Wty Opt = " + optionState.ToString());
 
-                            retVal = LB_API2_Declarations.LB_GetBestMatchOpt(currSN, ref filterOptState);
+                            retVal = LB_API2_Declarations.LB_GetBestMatchOpt(currSN, ref optionState);
                             if (retVal <= 0)
                             {
                                 MessageBox.Show("Error getting best match option");
                                 return;
                             }
-                            lstOptions.Items.Add("Best Match Opt = " + filterOptState.ToString());
+                            lstOptions.Items.Add("Best Match Opt = " + optionState.ToString());
 
                             retVal = LB_API2_Declarations.LB_GetWtyOptExpDate(currSN, ref tempYear, ref tempMonth, ref tempDay);
                             if (retVal <= 0)
